@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ObjectBase
+{
+    public virtual void ReadData(IxdeviaDataProcessor ixdeviaDataProcessor)
+    {
+    }
+}
