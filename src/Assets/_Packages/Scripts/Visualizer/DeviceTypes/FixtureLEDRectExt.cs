@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FixtureLEDRectExt : FixtureLEDRoundExt
+{
+    public FixtureLEDRectExt(GameObject prefab, VisualizerGlobals vg, byte distance, byte intensity) : base(prefab, vg, distance, intensity)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CameraABController : MonoBehaviour
+{
+    // Time of the camera A/B loop
+    public float Speed;
+}
