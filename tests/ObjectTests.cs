@@ -105,6 +105,17 @@ public class ObjectTests : Stage
         Transform[] heads = headbase.Cast<Transform>().Where(t => t.gameObject.name != "Head").ToArray();
         Near(new Color(0.2f, 0, 0), heads[0].GetComponentInChildren<MeshRenderer>().material.color);
         Near(new Color(0.2f, 0.2f, 0.2f), heads[1].GetComponentInChildren<Light>().color);
+
+        VisualizerGlobals vg = new VisualizerGlobals();
+        vg.LoadObjects();
+        GameObject movingPanel = Object.Instantiate(vg.objFixtures[ObjectsFixture.MovingPanel1], new Vector3(0, 0, 0), Quaternion.identity);
+        Transform leds = movingPanel.transform.Find("Body/Pan/Head/Tilt/HeadLEDs");
+        leds.localPosition = new Vector3(0, 1, 0);
+        leds.localScale = new Vector3(2, 2, 2);
+        new FixtureMovingPanel(movingPanel, vg, 2, 1, false, false);
+        Transform cell = leds.Cast<Transform>().First();
+        Near(new Vector3(0, -0.5f, 0), cell.localPosition);
+        Near(new Vector3(0.5f, 1, 0.1f), cell.localScale);
     }
 
     [Fact]
@@ -146,6 +157,8 @@ public class ObjectTests : Stage
     {
         Receive(NewObject(0, 88, y: 10000, reserved: new ushort[] { 1 }));
         Near(new Vector3(0, 1, 0), Made("Custom1").position);
+        Receive(NewObject(1, 88, reserved: new ushort[] { 0 }), NewObject(2, 85));
+        Assert.Equal(2, Made().Length);
     }
 
     [Fact]

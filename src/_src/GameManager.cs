@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour
                 this.AddToList(objectSimpleFadeOutList, INDEX, fb);
                 break;
             case 88:                                // Custom
-                if (vg.objHD.Count >= RESERVED3)
+                if (RESERVED3 > 0 && vg.objHD.Count >= RESERVED3)
                     o = Instantiate(vg.objHD[RESERVED3 - 1], new Vector3(COORDX / 10000.0f, COORDY / 10000.0f, COORDZ / 10000.0f), Quaternion.identity);
                 break;
         }

@@ -1,4 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -21,7 +25,34 @@ public static class SaveManager
     {
         using (FileStream file = File.OpenRead(PathOf(name)))
         {
-            return (T)new BinaryFormatter().Deserialize(file);
+            return (T)new BinaryFormatter { Binder = new SavedTypesBinder(typeof(T)) }.Deserialize(file);
+        }
+    }
+
+    // Binds the saved class and the types of its fields only, so a save file makes no other object
+    private class SavedTypesBinder : SerializationBinder
+    {
+        private readonly Type m_saved;
+
+        public SavedTypesBinder(Type saved)
+        {
+            m_saved = saved;
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !Holds(m_saved, type))
+            {
+                throw new SerializationException(typeName + " is not a part of " + m_saved.Name);
+            }
+            return type;
+        }
+
+        private static bool Holds(Type saved, Type type)
+        {
+            return saved == type || saved.GetFields(BindingFlags.Public | BindingFlags.Instance).Any(f => Holds(f.FieldType, type))
+                || saved.GetGenericArguments().Any(a => Holds(a, type));
         }
     }
 

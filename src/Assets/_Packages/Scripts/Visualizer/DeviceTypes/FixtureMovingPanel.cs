@@ -48,9 +48,9 @@ public class FixtureMovingPanel : ObjectMatrix
 			for (int j = 0; j < colCount; j++)
 			{
 				GameObject cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+				cube.transform.parent = plane;
 				cube.transform.localPosition = new Vector3(-((j * colWidth) - horizontalOffset) * horz, -((i * rowWidth) - verticalOffset) * vert, 0);
 				cube.transform.localScale = new Vector3(colWidth, rowWidth, 0.1f);
-				cube.transform.parent = plane;
 
 				MeshRenderer cubeRenderer = cube.GetComponent<MeshRenderer>();
 				cubeRenderer.materials = vg.emiterMaterialArray;
