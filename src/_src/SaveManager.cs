@@ -32,19 +32,19 @@ public static class SaveManager
     // Binds the saved class and the types of its fields only, so a save file makes no other object
     private class SavedTypesBinder : SerializationBinder
     {
-        private readonly Type m_saved;
+        private readonly Type savedType;
 
-        public SavedTypesBinder(Type saved)
+        public SavedTypesBinder(Type savedType)
         {
-            m_saved = saved;
+            this.savedType = savedType;
         }
 
         public override Type BindToType(string assemblyName, string typeName)
         {
             Type type = Type.GetType(typeName + ", " + assemblyName);
-            if (type == null || !Holds(m_saved, type))
+            if (type == null || !Holds(savedType, type))
             {
-                throw new SerializationException(typeName + " is not a part of " + m_saved.Name);
+                throw new SerializationException(typeName + " is not a part of " + savedType.Name);
             }
             return type;
         }
