@@ -45,7 +45,7 @@ public class IxdeviaDataProcessor
 
         if ((array[counter++] & 0x80) == 0x80) //CHECA SIGNED BIT = 1
         {
-            returno = -32768 + returno;
+            returno = short.MinValue + returno;
         }
 
         return returno;
