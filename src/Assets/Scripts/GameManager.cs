@@ -256,13 +256,13 @@ public class GameManager : MonoBehaviour
                 break;
             case 67:                                // LedRound Ext (All Attributes)
                 o = Instantiate(vg.objFixtures[ObjectsFixture.LEDRound2], new Vector3(COORDX / 10000.0f, COORDY / 10000.0f, COORDZ / 10000.0f), Quaternion.identity);
-                FixtureLEDRoundExt flrxpb = new FixtureLEDRoundExt(o, vg, RESERVED1, RESERVED2);
-                this.AddToList(objectComplexList, INDEX, flrxpb);
+                FixtureLEDRoundExt fledrx = new FixtureLEDRoundExt(o, vg, RESERVED1, RESERVED2);
+                this.AddToList(objectComplexList, INDEX, fledrx);
                 break;
             case 75:                                // LEDRect Ext (All Attributes)
                 o = Instantiate(vg.objFixtures[ObjectsFixture.LEDRect2], new Vector3(COORDX / 10000.0f, COORDY / 10000.0f, COORDZ / 10000.0f), Quaternion.identity);
-                FixtureLEDRectExt flxpb = new FixtureLEDRectExt(o, vg, RESERVED1, RESERVED2);
-                this.AddToList(objectComplexList, INDEX, flxpb);
+                FixtureLEDRectExt fledtx = new FixtureLEDRectExt(o, vg, RESERVED1, RESERVED2);
+                this.AddToList(objectComplexList, INDEX, fledtx);
                 break;
             case 66:                                // Block
                 o = Instantiate(vg.objFixtures[ObjectsFixture.Brut1], new Vector3(COORDX / 10000.0f, COORDY / 10000.0f, COORDZ / 10000.0f), Quaternion.identity);
