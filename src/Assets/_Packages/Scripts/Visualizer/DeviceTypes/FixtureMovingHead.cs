@@ -31,13 +31,13 @@ public class FixtureMovingHead : ObjectComplex
         pan = subModels.Find("Body/Pan");
         head = pan.GetComponentInChildren<Transform>().Find("Head");
 
-        prisma4 = head.GetComponent<Transform>().GetComponentInChildren<Transform>().Find("Prisma4").GetComponent<Transform>();
+        prisma4 = head.GetComponentInChildren<Transform>().Find("Prisma4");
 
-        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma1/Spot").GetComponent<Transform>());
-		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot1").GetComponent<Transform>());
-		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot2").GetComponent<Transform>());
-		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot3").GetComponent<Transform>());
-		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot4").GetComponent<Transform>());
+        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma1/Spot"));
+		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot1"));
+		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot2"));
+		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot3"));
+		gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot4"));
 
         washLight = subModels.Find("Body/Pan/Head/Wash").GetComponent<Light>();
         vg.StandarizeSpot(washLight, distance, intensity);

@@ -29,13 +29,13 @@ public class FixtureScan : ObjectComplex
         pan = subModels.Find("Mirror");
         head = pan.GetComponentInChildren<Transform>().Find("DummyMirror");
 
-        prisma4 = head.GetComponent<Transform>().GetComponentInChildren<Transform>().Find("Prisma4").GetComponent<Transform>();
+        prisma4 = head.GetComponentInChildren<Transform>().Find("Prisma4");
 
-        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma1/Spot").GetComponent<Transform>());
-        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot1").GetComponent<Transform>());
-        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot2").GetComponent<Transform>());
-        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot3").GetComponent<Transform>());
-        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot4").GetComponent<Transform>());
+        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma1/Spot"));
+        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot1"));
+        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot2"));
+        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot3"));
+        gobos.Add(head.GetComponentInChildren<Transform>().Find("Prisma4/Spot4"));
 
 
         washLight = subModels.Find("Mirror/DummyMirror/Wash").GetComponent<Light>();
